@@ -125,6 +125,8 @@ public class Server : MonoBehaviour
     /// Clients connection function
     private void ClientConnected(IAsyncResult res)
     {
+        // CloseServer ends the pending accept too: the listener is gone and no client is added.
+        if (m_Server == null) return;
         // Runs on an accept callback, then re-arms the accept for the next client.
         m_Client.Add(m_Server.EndAcceptTcpClient(res));
 

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -8,48 +7,53 @@ using Xunit;
 public class RadarTests
 {
     const float Quadro = 1f / 60f;
+    // One antenna turn at 24 RPM is 2.5 s.
+    const int Volta = 151;
 
     public RadarTests() { PlayerLoop.Clear(); }
+
+    /// <summary>
+    /// The example's scene, paused and calm, with only Navio_A left, 1000 m north of the own ship.
+    /// </summary>
+    static Cena CenaComUmNavio()
+    {
+        Cena cena = Cena.Montar();
+        cena.ajuste.play = false;
+        cena.radar.waves = 0f;
+        cena.navios[1].gameObject.SetActive(false);
+        cena.navios[2].gameObject.SetActive(false);
+        cena.sart.gameObject.SetActive(false);
+        cena.navios[0].transform.position = new Vector3(0f, 0f, 1000f);
+        return cena;
+    }
+
+    static void Rodar(int quadros)
+    {
+        for (int i = 0; i < quadros; i++) PlayerLoop.Frame(Quadro);
+    }
 
     [Fact]
     public void UmaVoltaPintaOEcoOndeRumoEDistanciaOPoem_EStandByNaoPintaNada()
     {
-        GameObject manager = new GameObject("Manager") { tag = "Manager" };
-        Raycast_Radar_Script radar = manager.AddComponent<Raycast_Radar_Script>();
-        PolarRadarSweep varredura = manager.AddComponent<PolarRadarSweep>();
-        manager.AddComponent<Geolocalidade_Script>();
-        manager.AddComponent<AIS_Script>();
-        GameObject canvas = new GameObject("Canvas");
-        canvas.AddComponent<RectTransform>().sizeDelta = new Vector2(1600f, 1200f);
-        GameObject proprio = new GameObject("OnwShip") { layer = 8 };
-        GameObject camera = new GameObject("Camera");
-        camera.transform.SetParent(proprio.transform);
-        camera.transform.localPosition = new Vector3(0f, 500f, 0f);
-        camera.transform.localRotation = Quaternion.Euler(90f, 0f, 0f);
-        GameObject alvo = new GameObject("Navio");
-        alvo.transform.position = new Vector3(0f, 0f, 1000f);
-        alvo.AddComponent<BoxCollider>().size = new Vector3(20f, 30f, 100f);
-        radar.main_camera = camera.AddComponent<Camera>();
-        radar.canvas_1 = canvas;
-        radar.navio = proprio;
-        radar.range_list = new List<float> { 1852f };
+        Cena cena = CenaComUmNavio();
+        Rodar(Volta);
 
-        for (int i = 0; i < 151; i++) PlayerLoop.Frame(Quadro);
-
-        // The box's near face lies 950 m north: 512 px + 0 east, 384 px + 950 m at 512 px per range.
-        int x = 512, y = 384 + (int)(950f * 512f / 1852f);
-        Assert.True(radar.imagem_radar[x + y * 1024].a > 0);
-        for (int i = 0; i < radar.imagem_radar.Length; i++)
+        // The hull's near face lies 940 m north: 512 px + 0 east, 384 px + 940 m at 512 px per range.
+        float alcance = cena.radar.range_list[cena.radar.range_atual];
+        int x = 512, y = 384 + (int)(940f * 512f / alcance);
+        Color32[] imagem = cena.radar.imagem_radar;
+        Assert.True(imagem[x + y * 1024].a > 0);
+        for (int i = 0; i < imagem.Length; i++)
         {
-            if (radar.imagem_radar[i].a > 0) Assert.InRange(Distancia(i % 1024, i / 1024, x, y), 0f, 12f);
+            if (imagem[i].a > 0) Assert.InRange(Distancia(i % 1024, i / 1024, x, y), 0f, 8f);
         }
 
-        radar.stand_by = true;
-        System.Array.Clear(radar.imagem_radar);
-        float rumo = varredura.GetCurrentBearing();
-        for (int i = 0; i < 151; i++) PlayerLoop.Frame(Quadro);
-        Assert.Equal(rumo, varredura.GetCurrentBearing());
-        Assert.All(radar.imagem_radar, p => Assert.Equal(0, p.a));
+        cena.radar.stand_by = true;
+        System.Array.Clear(imagem);
+        float rumo = cena.varredura.GetCurrentBearing();
+        Rodar(Volta);
+        Assert.Equal(rumo, cena.varredura.GetCurrentBearing());
+        Assert.All(imagem, p => Assert.Equal(0, p.a));
     }
 
     static float Distancia(int x1, int y1, int x2, int y2)
