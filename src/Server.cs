@@ -224,7 +224,8 @@ public class Server : MonoBehaviour
         {
             if (result.IsCompleted && m_Client[i].Connected)
             {
-                m_BytesReceived = m_NetStream[i].EndRead(result);
+                // A read still pending when the server closes ends on a closed stream: nothing came.
+                try { m_BytesReceived = m_NetStream[i].EndRead(result); } catch (ObjectDisposedException) { return; }
                 m_ReceivedMessage = System.Text.Encoding.ASCII.GetString(m_Buffer, 0, m_BytesReceived);
             }
         }

@@ -1,37 +1,10 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
-// The stand-in's world (objects, time, tags) is global: tests run one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
-public class RadarTests
+public class RadarTests : Mundo
 {
-    const float Quadro = 1f / 60f;
-    // One antenna turn at 24 RPM is 2.5 s.
-    const int Volta = 151;
-
-    public RadarTests() { PlayerLoop.Clear(); }
-
-    /// <summary>
-    /// The example's scene, paused and calm, with only Navio_A left, 1000 m north of the own ship.
-    /// </summary>
-    static Cena CenaComUmNavio()
-    {
-        Cena cena = Cena.Montar();
-        cena.ajuste.play = false;
-        cena.radar.waves = 0f;
-        cena.navios[1].gameObject.SetActive(false);
-        cena.navios[2].gameObject.SetActive(false);
-        cena.sart.gameObject.SetActive(false);
-        cena.navios[0].transform.position = new Vector3(0f, 0f, 1000f);
-        return cena;
-    }
-
-    static void Rodar(int quadros)
-    {
-        for (int i = 0; i < quadros; i++) PlayerLoop.Frame(Quadro);
-    }
-
     [Fact]
     public void UmaVoltaPintaOEcoOndeRumoEDistanciaOPoem_EStandByNaoPintaNada()
     {
@@ -45,19 +18,122 @@ public class RadarTests
         Assert.True(imagem[x + y * 1024].a > 0);
         for (int i = 0; i < imagem.Length; i++)
         {
-            if (imagem[i].a > 0) Assert.InRange(Distancia(i % 1024, i / 1024, x, y), 0f, 8f);
+            if (imagem[i].a > 0) Assert.InRange(Distancia(i, x, y), 0f, 8f);
         }
 
         cena.radar.stand_by = true;
-        System.Array.Clear(imagem);
+        Array.Clear(imagem);
         float rumo = cena.varredura.GetCurrentBearing();
         Rodar(Volta);
         Assert.Equal(rumo, cena.varredura.GetCurrentBearing());
-        Assert.All(imagem, p => Assert.Equal(0, p.a));
+        Assert.Equal(0, Pintados(imagem));
     }
 
-    static float Distancia(int x1, int y1, int x2, int y2)
+    [Fact]
+    public void GanhoZeroNaoPintaEco()
     {
-        return Mathf.Sqrt((x1 - x2) * (x1 - x2) + (y1 - y2) * (y1 - y2));
+        Cena cena = CenaComUmNavio();
+        cena.varredura.SetGain(0f);
+        Rodar(Volta);
+        Assert.Equal(0, Pintados(cena.radar.imagem_radar));
+    }
+
+    [Fact]
+    public void OndasPintamMarPertoDoNavio_EOFiltroDeMarRemove()
+    {
+        Cena cena = CenaVazia();
+        cena.radar.waves = 0.65f;
+        Rodar(Volta);
+        Color32[] imagem = cena.radar.imagem_radar;
+        Assert.True(Pintados(imagem) > 1000);
+        // Sea clutter reaches 5000 m x waves from the own ship, at 512 px per range.
+        float raio = 5000f * 0.65f * 512f / cena.radar.range_list[cena.radar.range_atual];
+        for (int i = 0; i < imagem.Length; i++)
+        {
+            if (imagem[i].a > 0) Assert.InRange(Distancia(i, 512, 384), 0f, raio + 2f);
+        }
+
+        Array.Clear(imagem);
+        cena.radar.erro_prob = 6000f;
+        Rodar(Volta);
+        Assert.Equal(0, Pintados(imagem));
+    }
+
+    [Fact]
+    public void ChuvaPinta_EOFiltroDeChuvaRemove()
+    {
+        Cena cena = CenaVazia();
+        cena.radar.chuva_selecionada = 3;
+        Rodar(Volta);
+        Assert.True(Pintados(cena.radar.imagem_radar) > 1000);
+
+        Array.Clear(cena.radar.imagem_radar);
+        cena.radar.cluter_rain_float = 20f;
+        Rodar(Volta);
+        Assert.Equal(0, Pintados(cena.radar.imagem_radar));
+    }
+
+    [Fact]
+    public void RadarDatNaPastaDeTrabalhoAjustaOsCamposQueNomeia()
+    {
+        string pasta = Directory.CreateTempSubdirectory().FullName;
+        string anterior = Directory.GetCurrentDirectory();
+        File.WriteAllLines(Path.Combine(pasta, "radar.dat"), new[] {
+            "chaveDesconhecida;7", "linha sem separador", "horizontalBeamwidth;3,5", "antennaRPM;48",
+            "pulseLength;40;resto", "usarPolar;false" });
+        Cena cena;
+        try
+        {
+            Directory.SetCurrentDirectory(pasta);
+            cena = Cena.Montar();
+        }
+        finally
+        {
+            Directory.SetCurrentDirectory(anterior);
+        }
+
+        Assert.Equal(3.5f, cena.varredura.horizontalBeamwidth);
+        Assert.Equal(48, cena.varredura.antennaRPM);
+        Assert.Equal(40f, cena.varredura.pulseLength);
+        Assert.Equal(13f, cena.varredura.verticalBeamwidth);
+        Assert.False(cena.radar.usarVarreduraV2);
+
+        Rodar(Volta);
+        Assert.Equal(0f, cena.varredura.GetCurrentBearing());
+        Assert.Equal(0, Pintados(cena.radar.imagem_radar));
+    }
+
+    [Fact]
+    public void EcoCarimbaOIconeAISDoNavioAtingido()
+    {
+        Cena cena = CenaComUmNavio();
+        DateTime antes = DateTime.Now;
+        Rodar(Volta);
+        Assert.True(cena.navios[0].ais_relacionado.GetComponent<Click_Alvo_Script>().tempo_ultimo_hit >= antes);
+        Assert.Equal(default(DateTime), cena.navios[1].ais_relacionado.GetComponent<Click_Alvo_Script>().tempo_ultimo_hit);
+    }
+
+    [Fact]
+    public void EcoDoSartLigaAsLinhas_StandByApaga_ELargurasSeguemOAlcance()
+    {
+        Cena cena = CenaVazia();
+        cena.sart.gameObject.SetActive(true);
+        Rodar(Volta);
+        Assert.All(cena.sart.linhas, l => Assert.True(l.gameObject.activeSelf));
+
+        cena.radar.stand_by = true;
+        Rodar(1);
+        Assert.All(cena.sart.linhas, l => Assert.False(l.gameObject.activeSelf));
+
+        cena.radar.range_atual = 8;
+        Rodar(1);
+        Assert.Equal(350f, cena.sart.linhas[1].widthMultiplier);
+        cena.radar.range_atual = 6;
+        Rodar(1);
+        Assert.Equal(87f, cena.sart.linhas[1].widthMultiplier);
+        // Ranges outside 3 to 9 leave the width as it was.
+        cena.radar.range_atual = 2;
+        Rodar(1);
+        Assert.Equal(87f, cena.sart.linhas[1].widthMultiplier);
     }
 }

@@ -1,0 +1,76 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.InteropServices;
+using System.Text;
+using Microsoft.Win32.SafeHandles;
+using Xunit;
+
+public class ComunicacaoTests : Mundo
+{
+    [DllImport("libc", SetLastError = true)]
+    static extern int openpty(out int mestre, out int escravo, byte[] nome, IntPtr termios, IntPtr janela);
+
+    [Fact]
+    public void QuadroDaSerialChegaALeituraSeparadoESemSTXNem1C()
+    {
+        byte[] nome = new byte[128];
+        Assert.Equal(0, openpty(out int mestre, out int escravo, nome, IntPtr.Zero, IntPtr.Zero));
+        using FileStream ponta_mestre = new FileStream(new SafeFileHandle((IntPtr)mestre, true), FileAccess.Write, 1);
+        using SafeFileHandle ponta_escrava = new SafeFileHandle((IntPtr)escravo, true);
+
+        Cena cena = Cena.Montar();
+        cena.radar.usarVarreduraV2 = false;
+        Serial_Thread serial = cena.manager.AddComponent<Serial_Thread>();
+        serial.porta = Encoding.ASCII.GetString(nome, 0, Array.IndexOf(nome, (byte)0));
+        Rodar(1);
+        Assert.True(serial.sp.IsOpen);
+        // The reading thread never ends: it must not keep the test host alive.
+        serial.serialThread.IsBackground = true;
+
+        ponta_mestre.Write(Encoding.ASCII.GetBytes("\u0002A50123\u001C51456\u0003"));
+        Assert.True(RodarAte(() => serial.leitura != null));
+        Assert.Equal("A50123;A51456", serial.leitura);
+        serial.sp.Close();
+    }
+
+    [Fact]
+    public void ServidorRecebeEnviaEFechaComParar()
+    {
+        TcpListener livre = new TcpListener(IPAddress.Loopback, 0);
+        livre.Start();
+        int porta = ((IPEndPoint)livre.LocalEndpoint).Port;
+        livre.Stop();
+
+        Cena cena = Cena.Montar();
+        cena.radar.usarVarreduraV2 = false;
+        cena.servidor.mudar_porta(porta.ToString());
+        cena.servidor.start_server();
+        using TcpClient cliente = new TcpClient("127.0.0.1", porta);
+        NetworkStream rede = cliente.GetStream();
+        rede.ReadTimeout = 5000;
+        Assert.True(RodarAte(() => cena.servidor.m_Client.Count > 0));
+
+        rede.Write(Encoding.ASCII.GetBytes("rumo 090"));
+        Assert.True(RodarAte(() => cena.servidor.ultima_msg == "rumo 090"));
+
+        cena.servidor.nova_msg = "alvo 1";
+        Rodar(1);
+        Assert.Equal("alvo 1", Receber(rede, "alvo 1".Length));
+        cena.servidor.msgs_a_enviar.Add("alvo 2");
+        Assert.True(RodarAte(() => cena.servidor.msgs_a_enviar.Count == 0));
+        Assert.Equal("alvo 2", Receber(rede, "alvo 2".Length));
+
+        cena.servidor.fechar_servidor();
+        Assert.Equal("Parar", Receber(rede, "Parar".Length));
+        Assert.Equal(0, rede.Read(new byte[1], 0, 1));
+    }
+
+    static string Receber(NetworkStream rede, int tamanho)
+    {
+        byte[] dados = new byte[tamanho];
+        rede.ReadExactly(dados, 0, tamanho);
+        return Encoding.ASCII.GetString(dados);
+    }
+}
