@@ -166,6 +166,10 @@ public class NavioTests : Mundo
         Cena cena = CenaSemCorrente();
         Ship_Script a = cena.navios[0];
         Rodar(1);
+        Vector3 icone = a.ais_relacionado.GetComponent<Click_Alvo_Script>().pos_atual;
+        Perto(a.transform.position, icone);
+        Rodar(1);
+        Perto(icone, a.vel_line_ais.transform.position);
         // 10 knots west for 6 minutes, from the AIS icon and from the target icon.
         Perto(new Vector3(-10f * Nos * 360f, 0f, 0f), Vetor(a.vel_line_ais));
         Perto(new Vector3(-10f * Nos * 360f, 0f, 0f), Vetor(a.vel_line_target));
@@ -179,6 +183,11 @@ public class NavioTests : Mundo
         Rodar(1);
         Assert.Equal(new Color(0f, 1f, 1f), a.vel_line_target.startColor);
         Assert.Equal(120f, a.vel_line_target.widthMultiplier);
+
+        // The AIS vector is redrawn as its icon moves with the ship.
+        a.sog = 20f;
+        Rodar(1);
+        Perto(new Vector3(-20f * Nos * 360f, 0f, 0f), Vetor(a.vel_line_ais));
     }
 
     [Fact]
