@@ -220,12 +220,12 @@ public class Server : MonoBehaviour
     /// Call this function to received the message from the client. Writes a message to the sting m_ReceivedMessage
     private void MessageReceived(IAsyncResult result)
     {
-        for (int i = 0; i < m_Client.Count; i++)
+        for (int i = 0; i < m_NetStream.Count; i++)
         {
             if (result.IsCompleted && m_Client[i].Connected)
             {
                 // A read still pending when the server closes ends on a closed stream: nothing came.
-                try { m_BytesReceived = m_NetStream[i].EndRead(result); } catch (ObjectDisposedException) { return; }
+                try { m_BytesReceived = m_NetStream[i].EndRead(result); } catch (Exception e) when (e is ObjectDisposedException || e is System.IO.IOException) { return; }
                 m_ReceivedMessage = System.Text.Encoding.ASCII.GetString(m_Buffer, 0, m_BytesReceived);
             }
         }
@@ -243,6 +243,9 @@ public class Server : MonoBehaviour
         }
         m_Client.Clear();
         m_NetStream.Clear();
+        // Stops the listen coroutine, which no longer yields once m_NetStream is empty.
+        StopAllCoroutines();
+        m_ListenClientMsgsCoroutine = null;
 
         if (m_Server != null)
         {

@@ -4,6 +4,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Runtime.InteropServices;
 using System.Text;
+using System.Threading;
 using Microsoft.Win32.SafeHandles;
 using Xunit;
 
@@ -38,15 +39,7 @@ public class ComunicacaoTests : Mundo
     [Fact]
     public void ServidorRecebeEnviaEFechaComParar()
     {
-        TcpListener livre = new TcpListener(IPAddress.Loopback, 0);
-        livre.Start();
-        int porta = ((IPEndPoint)livre.LocalEndpoint).Port;
-        livre.Stop();
-
-        Cena cena = Cena.Montar();
-        cena.radar.usarVarreduraV2 = false;
-        cena.servidor.mudar_porta(porta.ToString());
-        cena.servidor.start_server();
+        Cena cena = CenaComServidor(out int porta);
         using TcpClient cliente = new TcpClient("127.0.0.1", porta);
         NetworkStream rede = cliente.GetStream();
         rede.ReadTimeout = 5000;
@@ -65,6 +58,53 @@ public class ComunicacaoTests : Mundo
         cena.servidor.fechar_servidor();
         Assert.Equal("Parar", Receber(rede, "Parar".Length));
         Assert.Equal(0, rede.Read(new byte[1], 0, 1));
+    }
+
+    [Fact]
+    public void ServidorComDoisClientesRecebeEnviaATodosEOsQuadrosSeguemAposFechar()
+    {
+        Cena cena = CenaComServidor(out int porta);
+        using TcpClient cliente1 = new TcpClient("127.0.0.1", porta);
+        Assert.True(RodarAte(() => cena.servidor.m_Client.Count == 1));
+        // The listening starts with client 1's stream alone.
+        Rodar(2);
+        using TcpClient cliente2 = new TcpClient("127.0.0.1", porta);
+        Assert.True(RodarAte(() => cena.servidor.m_Client.Count == 2));
+
+        cliente1.GetStream().Write(Encoding.ASCII.GetBytes("rumo 180"));
+        Assert.True(RodarAte(() => cena.servidor.ultima_msg == "rumo 180"));
+
+        cena.servidor.nova_msg = "alvo 3";
+        Rodar(1);
+        foreach (TcpClient cliente in new[] { cliente1, cliente2 })
+        {
+            cliente.GetStream().ReadTimeout = 5000;
+            Assert.Equal("alvo 3", Receber(cliente.GetStream(), "alvo 3".Length));
+        }
+
+        // Reads pending on both streams when the server closes.
+        Rodar(30);
+        cena.servidor.fechar_servidor();
+        Thread quadros = new Thread(() => Rodar(60)) { IsBackground = true };
+        quadros.Start();
+        Assert.True(quadros.Join(5000));
+    }
+
+    /// <summary>
+    /// The example's scene with its server started on a free port.
+    /// </summary>
+    static Cena CenaComServidor(out int porta)
+    {
+        TcpListener livre = new TcpListener(IPAddress.Loopback, 0);
+        livre.Start();
+        porta = ((IPEndPoint)livre.LocalEndpoint).Port;
+        livre.Stop();
+
+        Cena cena = Cena.Montar();
+        cena.radar.usarVarreduraV2 = false;
+        cena.servidor.mudar_porta(porta.ToString());
+        cena.servidor.start_server();
+        return cena;
     }
 
     static string Receber(NetworkStream rede, int tamanho)
