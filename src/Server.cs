@@ -125,10 +125,11 @@ public class Server : MonoBehaviour
     /// Clients connection function
     private void ClientConnected(IAsyncResult res)
     {
-        // CloseServer ends the pending accept too: the listener is gone and no client is added.
+        // CloseServer ends the pending accept too: the listener is gone, or a new start_server has
+        // replaced it, and no client is added.
         if (m_Server == null) return;
         // Runs on an accept callback, then re-arms the accept for the next client.
-        m_Client.Add(m_Server.EndAcceptTcpClient(res));
+        try { m_Client.Add(m_Server.EndAcceptTcpClient(res)); } catch (SocketException e) when (e.SocketErrorCode == SocketError.OperationAborted) { return; }
 
         OnClientConnected?.Invoke();
 

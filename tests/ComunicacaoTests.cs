@@ -61,7 +61,7 @@ public class ComunicacaoTests : Mundo
     }
 
     [Fact]
-    public void ServidorComDoisClientesRecebeEnviaATodosEOsQuadrosSeguemAposFechar()
+    public void ServidorComDoisClientesRecebeEnviaATodosEOsQuadrosSeguemAposFecharEReabrir()
     {
         Cena cena = CenaComServidor(out int porta);
         using TcpClient cliente1 = new TcpClient("127.0.0.1", porta);
@@ -88,6 +88,13 @@ public class ComunicacaoTests : Mundo
         Thread quadros = new Thread(() => Rodar(60)) { IsBackground = true };
         quadros.Start();
         Assert.True(quadros.Join(5000));
+
+        // Started again, the server listens to a new client.
+        cena.servidor.start_server();
+        using TcpClient cliente3 = new TcpClient("127.0.0.1", porta);
+        Assert.True(RodarAte(() => cena.servidor.m_Client.Count == 1));
+        cliente3.GetStream().Write(Encoding.ASCII.GetBytes("rumo 270"));
+        Assert.True(RodarAte(() => cena.servidor.ultima_msg == "rumo 270"));
     }
 
     /// <summary>
