@@ -221,6 +221,10 @@ public class Server : MonoBehaviour
     /// Call this function to received the message from the client. Writes a message to the sting m_ReceivedMessage
     private void MessageReceived(IAsyncResult result)
     {
+        // CloseServer holds this lock while it closes and empties the lists, so a read that closing
+        // ends runs either before the lists are emptied or finds them empty.
+        lock (m_NetStream)
+        {
         for (int i = 0; i < m_NetStream.Count; i++)
         {
             if (result.IsCompleted && m_Client[i].Connected)
@@ -230,6 +234,7 @@ public class Server : MonoBehaviour
                 m_ReceivedMessage = System.Text.Encoding.ASCII.GetString(m_Buffer, 0, m_BytesReceived);
             }
         }
+        }
     }
 
     /// Sever closed function
@@ -237,6 +242,8 @@ public class Server : MonoBehaviour
     {
         ServerLog("Server Closed", Color.red);
 
+        lock (m_NetStream)
+        {
         for (int i = 0; i < m_Client.Count; i++)
         {
             m_NetStream[i].Close();
@@ -244,6 +251,7 @@ public class Server : MonoBehaviour
         }
         m_Client.Clear();
         m_NetStream.Clear();
+        }
         // Stops the listen coroutine, which no longer yields once m_NetStream is empty.
         StopAllCoroutines();
         m_ListenClientMsgsCoroutine = null;
