@@ -4,6 +4,7 @@ using System.IO.Ports;
 using System;
 using System.Text;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 /// <summary>
 /// Opens the port in Start and reads frames on a separate thread that fills leitura.
@@ -34,6 +35,15 @@ public class Serial_Thread : MonoBehaviour
     {
     }
 
+    // When the object goes or play mode stops, the port closes and the reading thread ends with it.
+    void OnDestroy()
+    {
+        if (sp != null)
+        {
+            sp.Close();
+        }
+    }
+
     void connect()
     {
         UnityEngine.Debug.Log("Connection started");
@@ -60,11 +70,11 @@ public class Serial_Thread : MonoBehaviour
 
 
     /// <summary>
-    /// Never returns. When no bytes are waiting, the loop goes straight back to the check.
+    /// Returns once the port is closed. When no bytes are waiting, the loop goes straight back to the check.
     /// </summary>
     void readSerial()
     {
-        while (true)
+        while (sp.IsOpen)
         {
             try
             {
@@ -83,26 +93,29 @@ public class Serial_Thread : MonoBehaviour
                             string Stx = Encoding.ASCII.GetString(vetor_de_bytes3);
                             // Reads up to the 0x03 terminator, which is consumed and not returned.
                             // If it takes longer than 1000 ms, a TimeoutException is logged below.
-                            leitura=sp.ReadTo(quebra);
+                            string quadro=sp.ReadTo(quebra);
 
                             // Round trip through ASCII: any char above 0x7F becomes '?'.
-                            var ByteStream = Encoding.ASCII.GetBytes(leitura);
-                            leitura=Encoding.ASCII.GetString(ByteStream);
+                            var ByteStream = Encoding.ASCII.GetBytes(quadro);
+                            quadro=Encoding.ASCII.GetString(ByteStream);
 
-                            // If only one of the two tags carries its "A", every bare number is
-                            // replaced with ";A"+number so both fields are separated by ';'.
-                            if (leitura.Contains("A50")&& leitura.Contains("51")&& !leitura.Contains("A51"))
+                            // If only one of the two tags carries its "A", the bare tag, at the start
+                            // of the frame or after STX or 0x1C, becomes ";A"+tag so both fields are
+                            // separated by ';'. The same digits inside a value stay.
+                            if (quadro.Contains("A50")&& quadro.Contains("51")&& !quadro.Contains("A51"))
                             {
-                                leitura = leitura.Replace("51", ";A51");
+                                quadro = Regex.Replace(quadro, "(?<=^|[\u0002\u001C])51", ";A51");
 
                             }
-                            if (leitura.Contains("A51") && leitura.Contains("50") && !leitura.Contains("A50"))
+                            if (quadro.Contains("A51") && quadro.Contains("50") && !quadro.Contains("A50"))
                             {
-                                leitura = leitura.Replace("50", ";A50");
+                                quadro = Regex.Replace(quadro, "(?<=^|[\u0002\u001C])50", ";A50");
                             }
                             // The 0x1C and STX bytes are removed only after the tag checks.
-                            leitura = leitura.Replace(retorno_de_carro, "");
-                            leitura = leitura.Replace(Stx, "");
+                            quadro = quadro.Replace(retorno_de_carro, "");
+                            quadro = quadro.Replace(Stx, "");
+                            // leitura takes the frame only once it is whole.
+                            leitura = quadro;
 
                         }
                     }

@@ -6,6 +6,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using Microsoft.Win32.SafeHandles;
+using UnityEngine;
 using Xunit;
 
 public class ComunicacaoTests : Mundo
@@ -27,13 +28,19 @@ public class ComunicacaoTests : Mundo
         serial.porta = Encoding.ASCII.GetString(nome, 0, Array.IndexOf(nome, (byte)0));
         Rodar(1);
         Assert.True(serial.sp.IsOpen);
-        // The reading thread never ends: it must not keep the test host alive.
-        serial.serialThread.IsBackground = true;
 
         ponta_mestre.Write(Encoding.ASCII.GetBytes("\u0002A50123\u001C51456\u0003"));
         Assert.True(RodarAte(() => serial.leitura != null));
         Assert.Equal("A50123;A51456", serial.leitura);
-        serial.sp.Close();
+        // The bare tag's digits inside the other value stay as they are.
+        ponta_mestre.Write(Encoding.ASCII.GetBytes("\u0002A505123\u001C51456\u0003"));
+        Assert.True(RodarAte(() => serial.leitura != "A50123;A51456"));
+        Assert.Equal("A505123;A51456", serial.leitura);
+
+        // Play mode stops: the port closes and the reading thread ends.
+        PlayerLoop.Clear();
+        Assert.False(serial.sp.IsOpen);
+        Assert.True(serial.serialThread.Join(5000));
     }
 
     [Fact]

@@ -75,8 +75,8 @@ public static class Program
         }
         Console.WriteLine("Linhas do SART ligadas:" + (ligadas == "" ? " nenhuma" : ligadas));
 
-        // Serial_Thread's reading thread never ends by itself.
-        Environment.Exit(0);
+        // Play mode stops: Serial_Thread's OnDestroy closes the port, which ends its reading thread.
+        PlayerLoop.Clear();
     }
 
     static string Vetor(LineRenderer linha)

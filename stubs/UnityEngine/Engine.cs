@@ -126,9 +126,17 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Empties the world: no objects, no routines, time back to 0.</summary>
+        /// <summary>Empties the world as when play mode stops: each behaviour's OnDestroy runs, then no
+        /// objects, no routines, time back to 0.</summary>
         public static void Clear()
         {
+            foreach (GameObject objeto in GameObject.todos.ToArray())
+            {
+                foreach (Component c in objeto.componentes.ToArray())
+                {
+                    if (c is MonoBehaviour) Chamar(c, "OnDestroy");
+                }
+            }
             GameObject.todos.Clear();
             iniciados.Clear();
             rotinas.Clear();
