@@ -33,9 +33,13 @@ public class Server : MonoBehaviour
     /// <summary>
     /// ListenClientMessages replaces this with a 491520-byte array.
     /// </summary>
-    private byte[] m_Buffer = new byte[49152];       //Buffer where the message from the client will be stored
+    private byte[] m_Buffer = new byte[49152];       //Its length is the size of each read's buffer
     private string m_ReceivedMessage="";               //String that contains the message received
     private int m_BytesReceived = 0;                 //The message length
+    // Each stream that is read and its own buffer, which its one pending read fills.
+    private Dictionary<NetworkStream, byte[]> m_Leituras = new Dictionary<NetworkStream, byte[]>();
+    // What the reads brought, in the order it came, until ListenClientMessages hands it on.
+    private List<string> m_Recebidas = new List<string>();
 
     private IEnumerator m_ListenClientMsgsCoroutine; //Coroutine to listen the messages
 
@@ -126,14 +130,15 @@ public class Server : MonoBehaviour
     private void ClientConnected(IAsyncResult res)
     {
         // CloseServer ends the pending accept too: the listener is gone, or a new start_server has
-        // replaced it, and no client is added.
-        if (m_Server == null) return;
+        // replaced it, and no client is added. The listener is read once, as CloseServer may null it.
+        TcpListener servidor = m_Server;
+        if (servidor == null) return;
         // Runs on an accept callback, then re-arms the accept for the next client.
-        try { m_Client.Add(m_Server.EndAcceptTcpClient(res)); } catch (SocketException e) when (e.SocketErrorCode == SocketError.OperationAborted) { return; }
+        try { lock (m_NetStream) m_Client.Add(servidor.EndAcceptTcpClient(res)); } catch (SocketException e) when (e.SocketErrorCode == SocketError.OperationAborted) { return; }
 
         OnClientConnected?.Invoke();
 
-        m_Server.BeginAcceptTcpClient(new AsyncCallback(ClientConnected), null);
+        servidor.BeginAcceptTcpClient(new AsyncCallback(ClientConnected), null);
     }
 
     /// To check all the time if the client send any message
@@ -142,27 +147,35 @@ public class Server : MonoBehaviour
         m_BytesReceived = 0;
         m_Buffer = new byte[491520];
 
-        // m_NetStream stays index-aligned with m_Client. Only streams for newly added clients are
-        // appended.
-        for (int i = m_NetStream.Count; i < m_Client.Count; i++)
-        {
-            m_NetStream.Add(m_Client[i].GetStream());
-        }
-
             // EndRead never returns a negative count, so this loop ends only when the coroutine is
             // stopped.
             do
         {
+            // m_NetStream stays index-aligned with m_Client. Each pass appends the streams of the
+            // clients accepted since the last one.
+            lock (m_NetStream)
+            for (int i = m_NetStream.Count; i < m_Client.Count; i++)
+            {
+                m_NetStream.Add(m_Client[i].GetStream());
+            }
+
             for (int i = 0; i < m_NetStream.Count; i++)
             {
-                // Every stream reads into the shared m_Buffer. The byte count set by
-                // MessageReceived is picked up on a later pass.
-                m_NetStream[i].BeginRead(m_Buffer, 0, m_Buffer.Length, MessageReceived, m_NetStream);
-
-                if (m_BytesReceived > 0)
+                // Each stream reads into its own buffer, one read at a time: the first read begins
+                // here and MessageReceived begins the next. What it queues is handed on here.
+                lock (m_NetStream)
                 {
-                    OnMessageReceived(m_ReceivedMessage);
-                    m_BytesReceived = 0;
+                if (!m_Leituras.ContainsKey(m_NetStream[i]))
+                {
+                    m_Leituras.Add(m_NetStream[i], new byte[m_Buffer.Length]);
+                    m_NetStream[i].BeginRead(m_Leituras[m_NetStream[i]], 0, m_Buffer.Length, MessageReceived, m_NetStream[i]);
+                }
+
+                foreach (string recebida in m_Recebidas)
+                {
+                    OnMessageReceived(recebida);
+                }
+                m_Recebidas.Clear();
                 }
                 yield return new WaitForSeconds(waitingMessagesFrequency);
             }
@@ -173,7 +186,8 @@ public class Server : MonoBehaviour
     /// Function when a message from client is received
     protected virtual void OnMessageReceived(string receivedMessage)
     {
-        ultima_msg = receivedMessage;
+        // Queued as Update queues nova_msg, so an unread ultima_msg is not overwritten.
+        msgs_recebidas.Add(receivedMessage);
     }
 
 
@@ -182,6 +196,7 @@ public class Server : MonoBehaviour
     {
         
         // Catches up on clients accepted since the last call before writing.
+        lock (m_NetStream)
         for (int i=m_NetStream.Count; i < m_Client.Count; i++)
         {
             m_NetStream.Add(m_Client[i].GetStream());
@@ -227,11 +242,18 @@ public class Server : MonoBehaviour
         {
         for (int i = 0; i < m_NetStream.Count; i++)
         {
-            if (result.IsCompleted && m_Client[i].Connected)
+            // The read is ended on the stream that began it.
+            if (result.IsCompleted && m_Client[i].Connected && m_NetStream[i] == result.AsyncState)
             {
                 // A read still pending when the server closes ends on a closed stream: nothing came.
                 try { m_BytesReceived = m_NetStream[i].EndRead(result); } catch (Exception e) when (e is ObjectDisposedException || e is System.IO.IOException) { return; }
-                m_ReceivedMessage = System.Text.Encoding.ASCII.GetString(m_Buffer, 0, m_BytesReceived);
+                m_ReceivedMessage = System.Text.Encoding.ASCII.GetString(m_Leituras[m_NetStream[i]], 0, m_BytesReceived);
+                // A read that brings nothing means the client has gone: its stream reads no more.
+                if (m_BytesReceived > 0)
+                {
+                    m_Recebidas.Add(m_ReceivedMessage);
+                    m_NetStream[i].BeginRead(m_Leituras[m_NetStream[i]], 0, m_Buffer.Length, MessageReceived, m_NetStream[i]);
+                }
             }
         }
         }
@@ -251,6 +273,7 @@ public class Server : MonoBehaviour
         }
         m_Client.Clear();
         m_NetStream.Clear();
+        m_Leituras.Clear();
         }
         // Stops the listen coroutine, which no longer yields once m_NetStream is empty.
         StopAllCoroutines();
@@ -270,6 +293,9 @@ public class Server : MonoBehaviour
     {
         ServerLog("Close Connection with Client", Color.red);
 
+        // Under the lock that MessageReceived holds, which begins the stream's next read.
+        lock (m_NetStream)
+        {
         if (m_NetStream[cliente] != null)
         {
             m_NetStream[cliente].Close();
@@ -280,8 +306,10 @@ public class Server : MonoBehaviour
         }
 
         // Both entries are removed at the same index to keep the lists aligned.
+        m_Leituras.Remove(m_NetStream[cliente]);
         m_Client.Remove(m_Client[cliente]);
         m_NetStream.Remove(m_NetStream[cliente]);
+        }
 
     }
 

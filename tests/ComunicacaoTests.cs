@@ -14,6 +14,10 @@ public class ComunicacaoTests : Mundo
     [DllImport("libc", SetLastError = true)]
     static extern int openpty(out int mestre, out int escravo, byte[] nome, IntPtr termios, IntPtr janela);
 
+    // xunit runs each test on a pool thread, which sleeps between frames; Unity's main thread is not
+    // one. The server's socket callbacks need pool threads of their own to run on time.
+    static ComunicacaoTests() { ThreadPool.SetMinThreads(8, 8); }
+
     [Fact]
     public void QuadroDaSerialChegaALeituraSeparadoESemSTXNem1C()
     {
@@ -47,13 +51,23 @@ public class ComunicacaoTests : Mundo
     public void ServidorRecebeEnviaEFechaComParar()
     {
         Cena cena = CenaComServidor(out int porta);
-        using TcpClient cliente = new TcpClient("127.0.0.1", porta);
+        using TcpClient cliente = new TcpClient("127.0.0.1", porta) { NoDelay = true };
         NetworkStream rede = cliente.GetStream();
         rede.ReadTimeout = 5000;
         Assert.True(RodarAte(() => cena.servidor.m_Client.Count > 0));
 
         rede.Write(Encoding.ASCII.GetBytes("rumo 090"));
         Assert.True(RodarAte(() => cena.servidor.ultima_msg == "rumo 090"));
+
+        // Two lines 100 ms apart with no frame between them, while "rumo 090" is unread: each waits its turn.
+        rede.Write(Encoding.ASCII.GetBytes("rumo 180"));
+        Thread.Sleep(100);
+        rede.Write(Encoding.ASCII.GetBytes("rumo 270"));
+        Thread.Sleep(100);
+        Rodar(30);
+        Assert.Equal("rumo 090", cena.servidor.ultima_msg);
+        Assert.True(Chega(cena.servidor, "rumo 180"));
+        Assert.True(Chega(cena.servidor, "rumo 270"));
 
         cena.servidor.nova_msg = "alvo 1";
         Rodar(1);
@@ -79,7 +93,10 @@ public class ComunicacaoTests : Mundo
         Assert.True(RodarAte(() => cena.servidor.m_Client.Count == 2));
 
         cliente1.GetStream().Write(Encoding.ASCII.GetBytes("rumo 180"));
-        Assert.True(RodarAte(() => cena.servidor.ultima_msg == "rumo 180"));
+        Assert.True(Chega(cena.servidor, "rumo 180"));
+        // Client 2 came after the listening started, and the server has sent nothing since.
+        cliente2.GetStream().Write(Encoding.ASCII.GetBytes("rumo 200"));
+        Assert.True(Chega(cena.servidor, "rumo 200"));
 
         cena.servidor.nova_msg = "alvo 3";
         Rodar(1);
@@ -101,7 +118,7 @@ public class ComunicacaoTests : Mundo
         using TcpClient cliente3 = new TcpClient("127.0.0.1", porta);
         Assert.True(RodarAte(() => cena.servidor.m_Client.Count == 1));
         cliente3.GetStream().Write(Encoding.ASCII.GetBytes("rumo 270"));
-        Assert.True(RodarAte(() => cena.servidor.ultima_msg == "rumo 270"));
+        Assert.True(Chega(cena.servidor, "rumo 270"));
     }
 
     /// <summary>
@@ -119,6 +136,20 @@ public class ComunicacaoTests : Mundo
         cena.servidor.mudar_porta(porta.ToString());
         cena.servidor.start_server();
         return cena;
+    }
+
+    /// <summary>
+    /// Frames until ultima_msg takes the message, each message read and emptied as the example does.
+    /// </summary>
+    static bool Chega(Server servidor, string mensagem)
+    {
+        bool chegou = false;
+        return RodarAte(() =>
+        {
+            chegou |= servidor.ultima_msg == mensagem;
+            servidor.ultima_msg = "";
+            return chegou;
+        });
     }
 
     static string Receber(NetworkStream rede, int tamanho)
