@@ -586,7 +586,7 @@ private void TentarEcoFalso(
 		float fAng = Mathf.Pow(1f - cosAlpha * cosAlpha, aspectSharpness);
 
 		// ---------- f_ganho: cresce suavemente com o ganho acima do joelho ----------
-		float fGanho = Mathf.SmoothStep(sidelobeGainKnee, 1f, gainMultiplier);
+		float fGanho = gainMultiplier < sidelobeGainKnee ? 0f : Mathf.SmoothStep(sidelobeGainKnee, 1f, gainMultiplier);
 
 		// ---------- Força final ----------
 		float forcaEco = fTam * fDist * fAng * fGanho
@@ -594,7 +594,7 @@ private void TentarEcoFalso(
 			* (1f - rainSuppressK * rainFilter);
 
 		// fGanho uses Unity's SmoothStep, which eases from sidelobeGainKnee to 1 with t =
-		// gainMultiplier. Gain 0.15 gives 0.08 + 0.92·0.061 ≈ 0.136, and gain 0 still gives 0.08.
+		// gainMultiplier. Gain 0.15 gives 0.08 + 0.92·0.061 ≈ 0.136; below the knee it is 0.
 		// fAng is sin²α raised to aspectSharpness, so 45° off the beam gives 0.5⁸ ≈ 0.004. Only
 		// near-beam aspects of large, close targets pass this cut.
 		if (forcaEco < 0.03f) return;
@@ -743,8 +743,8 @@ if (dist2 > 4.5f) continue; // 2.1² semi-axes, corner-free 2D ellipse clip
 		float cosRot, float sinRot, float offX, float offY, float seaFilter)
 	{
 		// Sea clutter radius scales with the sea state.
-		float radius = 5000f * seaClutterIntensity;
-		// The clutter radius scales with sea state: waves 0.65 gives 3250 m.
+		float radius = seaClutterRange * seaClutterIntensity;
+		// The clutter radius scales with sea state: waves 0.65 gives 1950 m at the default 3000 m.
 		if (radius <= 0f || seaFilter >= 1f)
 			return;
 

@@ -275,6 +275,9 @@ public class Ship_Script : MonoBehaviour
             {
                 this.transform.eulerAngles = new Vector3(this.transform.eulerAngles.x, cog_comando, this.transform.eulerAngles.z);
                 cog = cog_comando;
+                hdg = cog;
+                this.hdg_txt = cog.ToString("#0.0");
+                this.cog_txt = cog.ToString("#0.0");
                 rot_txt = "0";
             }
             else

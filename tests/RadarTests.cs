@@ -46,8 +46,8 @@ public class RadarTests : Mundo
         Rodar(Volta);
         Color32[] imagem = cena.radar.imagem_radar;
         Assert.True(Pintados(imagem) > 1000);
-        // Sea clutter reaches 5000 m x waves from the own ship, at 512 px per range.
-        float raio = 5000f * 0.65f * 512f / cena.radar.range_list[cena.radar.range_atual];
+        // Sea clutter reaches seaClutterRange x waves from the own ship, at 512 px per range.
+        float raio = cena.varredura.seaClutterRange * 0.65f * 512f / cena.radar.range_list[cena.radar.range_atual];
         for (int i = 0; i < imagem.Length; i++)
         {
             if (imagem[i].a > 0) Assert.InRange(Distancia(i, 512, 384), 0f, raio + 2f);
