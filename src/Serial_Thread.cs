@@ -84,20 +84,20 @@ public class Serial_Thread : MonoBehaviour
                     {
                         if (sp.BytesToRead > 0)
                         {
-                            Byte[] vetor_de_bytes1 = { 0x03 };
-                            Byte[] vetor_de_bytes2 = { 0x1C };
-                            Byte[] vetor_de_bytes3 = { 0x02 }; //STX
+                            Byte[] vetor_quebra = { 0x03 };
+                            Byte[] vetor_separador = { 0x1C };
+                            Byte[] vetor_stx = { 0x02 }; //STX
 
-                            string quebra = Encoding.ASCII.GetString(vetor_de_bytes1);    
-                            string retorno_de_carro = Encoding.ASCII.GetString(vetor_de_bytes2);
-                            string Stx = Encoding.ASCII.GetString(vetor_de_bytes3);
+                            string quebra = Encoding.ASCII.GetString(vetor_quebra);    
+                            string separador = Encoding.ASCII.GetString(vetor_separador);
+                            string Stx = Encoding.ASCII.GetString(vetor_stx);
                             // Reads up to the 0x03 terminator, which is consumed and not returned.
                             // If it takes longer than 1000 ms, a TimeoutException is logged below.
                             string quadro=sp.ReadTo(quebra);
 
                             // Round trip through ASCII: any char above 0x7F becomes '?'.
-                            var ByteStream = Encoding.ASCII.GetBytes(quadro);
-                            quadro=Encoding.ASCII.GetString(ByteStream);
+                            var bytes_ascii = Encoding.ASCII.GetBytes(quadro);
+                            quadro=Encoding.ASCII.GetString(bytes_ascii);
 
                             // If only one of the two tags carries its "A", the bare tag, at the start
                             // of the frame or after STX or 0x1C, becomes ";A"+tag so both fields are
@@ -112,7 +112,7 @@ public class Serial_Thread : MonoBehaviour
                                 quadro = Regex.Replace(quadro, "(?<=^|[\u0002\u001C])50", ";A50");
                             }
                             // The 0x1C and STX bytes are removed only after the tag checks.
-                            quadro = quadro.Replace(retorno_de_carro, "");
+                            quadro = quadro.Replace(separador, "");
                             quadro = quadro.Replace(Stx, "");
                             // leitura takes the frame only once it is whole.
                             leitura = quadro;
