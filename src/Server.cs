@@ -213,12 +213,12 @@ public class Server : MonoBehaviour
         byte[] bytesToSend = System.Text.Encoding.ASCII.GetBytes(sendMsg);
         // Tracks the stream being written so the failing client is closed. Clients after it miss
         // this message.
-        int teste=0;
+        int cliente=0;
         try
         {
             for (int i = 0; i < m_NetStream.Count; i++)
             {
-                teste = i;
+                cliente = i;
                 m_NetStream[i].Write(bytesToSend, 0, bytesToSend.Length);
             }
         }
@@ -227,8 +227,8 @@ public class Server : MonoBehaviour
             // This also stops the listen coroutine. Nulling the field lets Update start it again.
             StopAllCoroutines();
             m_ListenClientMsgsCoroutine = null;
-            Debug.Log("Fechou Cliente: "+teste.ToString());
-            CloseClientConnection(teste);
+            Debug.Log("Fechou Cliente: "+cliente.ToString());
+            CloseClientConnection(cliente);
         }
 
     }
