@@ -319,7 +319,7 @@ public class PolarRadarSweep : MonoBehaviour
 		// erroNorm maps erro_prob 1→0 and 6000→1, so 3000.5 gives 0.5. It is used as the sea
 		// filter for both clutter and sidelobes. chuva_selecionada 0–3 becomes 0–1, so 2 gives
 		// 0.667.
-		float rainMmh = Mathf.Clamp(radarScript.chuva_selecionada, 0f, 3f) / 3f;
+		float rainLevel = Mathf.Clamp(radarScript.chuva_selecionada, 0f, 3f) / 3f;
 		// The Rain knob value is divided by 20, so 10 gives 0.5. This line, together with the
 		// seaClutterIntensity line above, replaces every frame whatever radar.dat or the setters
 		// stored.
@@ -494,25 +494,25 @@ echoWorld, rayOrigin, erroNorm, rainAntiClutter, npcList);
 				}
 			}
 
-			// 3. Sea Clutter for this bearing (driven by the waves knob)
+			// Sea Clutter for this bearing (driven by the waves knob)
 			if (seaClutterIntensity > 0f && erroNorm < 1f)
 				PaintSeaClutter(pixelBuffer, imgWidth, imgHeight,
 					bearingClamped, rayOrigin, maxRange, radarColor, camCos, camSin, offsetX, offsetY, erroNorm);
 
-			// 4. Rain Clutter for this bearing (driven by the chuva selection + Rain knob)
-			if (rainMmh > 0f && rainAntiClutter < 1f)
+			// Rain Clutter for this bearing (driven by the chuva selection + Rain knob)
+			if (rainLevel > 0f && rainAntiClutter < 1f)
 				PaintRainClutter(pixelBuffer, imgWidth, imgHeight,
-					bearingClamped, rayOrigin, maxRange, radarColor, camCos, camSin, offsetX, offsetY, rainMmh, rainAntiClutter);
+					bearingClamped, rayOrigin, maxRange, radarColor, camCos, camSin, offsetX, offsetY, rainLevel, rainAntiClutter);
 		}
 
 		// ----------------------------------------------------------------
 		// NOISE PASS — once per frame, spread across the whole arc
 		// ----------------------------------------------------------------
 		// Mechanical noise scales with gainMultiplier²: gain 0 drives noise to 0.
-		float gainEfetivo = baseNoiseProbability * gainMultiplier * gainMultiplier;
-		if (gainEfetivo > 0f)
+		float noiseProbability = baseNoiseProbability * gainMultiplier * gainMultiplier;
+		if (noiseProbability > 0f)
 			PaintSweepNoise(pixelBuffer, imgWidth, imgHeight,
-				radarColor, shipPx, shipPy, startBearing, endBearing, maxRange, gainEfetivo, camRot.y);
+				radarColor, shipPx, shipPy, startBearing, endBearing, maxRange, noiseProbability, camRot.y);
 
 		// Advance bearing for next frame
 		currentBearing = endBearing % 360f;
@@ -557,11 +557,11 @@ private void TentarEcoFalso(
 		Vector3 bb = sc.bounds.size;
 		// World-space bounds are axis-aligned. The measured size therefore changes with the NPC's
 		// heading, not only its hull length.
-		float beamNaMina = Mathf.Max(bb.x, bb.z);
+		float tamanhoAlvo = Mathf.Max(bb.x, bb.z);
 
 		// ---------- f_tam: quão grande precisa ser o alvo ----------
 		float fTam = Mathf.Clamp01(Mathf.InverseLerp(
-			sidelobeMinSize, sidelobeFullSize, beamNaMina));
+			sidelobeMinSize, sidelobeFullSize, tamanhoAlvo));
 		// Targets up to sidelobeMinSize produce no ghosts. Size ramps linearly to full at
 		// sidelobeFullSize, so 105 m gives 0.5.
 		if (fTam <= 0f) return;
@@ -771,11 +771,11 @@ if (dist2 > 4.5f) continue; // 2.1² semi-axes, corner-free 2D ellipse clip
 				Mathf.Cos(bearingOffset) * distMeters
 			);
 			
-			Vector3 senseWorldPos = radarPos + worldOffset;
+			Vector3 seaWorldPos = radarPos + worldOffset;
 			Vector3 vecOffset = new Vector3(
-				senseWorldPos.x + (offX * cosRot) + (offY * sinRot),
+				seaWorldPos.x + (offX * cosRot) + (offY * sinRot),
 				0f,
-				senseWorldPos.z + (offY * cosRot) + (offX * -sinRot)
+				seaWorldPos.z + (offY * cosRot) + (offX * -sinRot)
 			);
 			Vector2 vpoint = mainCamera.WorldToViewportPoint(vecOffset);
 			
@@ -810,10 +810,10 @@ if (dist2 > 4.5f) continue; // 2.1² semi-axes, corner-free 2D ellipse clip
 		float cosRot, float sinRot, float offX, float offY, float rainLevel, float rainFilter)
 	{
 		// Up to 180 rain points per radar line, reduced by the rain filter.
-		int C = (int)(rainLevel * 180f * (1f - rainFilter));
+		int rainCount = (int)(rainLevel * 180f * (1f - rainFilter));
 		float localCRT = Mathf.Clamp01((gainMultiplier * 3f) + 0.3f);
 		
-		for (int i = 0; i < C; i++)
+		for (int i = 0; i < rainCount; i++)
 		{
 			float randomDist = Random.Range(100f, maxRange * 0.95f);
 			float bearingOffset = (bearing + Random.Range(-3f, 3f)) * Mathf.Deg2Rad;
